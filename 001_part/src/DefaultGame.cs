@@ -40,6 +40,14 @@ public class DefaultGame {
     public int AddLevelTwo_Sur;
 
 
+    /// <summary>
+    /// What a game shows: the question text shared by all games, its own anchor, and the answer
+    /// objects on the four buttons (Mora has three).
+    /// </summary>
+    protected TextMesh Que_Qustion_Text;
+    protected GameObject[] ANCHORS;
+    protected Component[] ANSWERS;
+
     public DefaultGame()
 	{
 		
@@ -52,12 +60,26 @@ public class DefaultGame {
 
 	public virtual 	void HideQuestion()
 	{
-
+		foreach (GameObject anchor in ANCHORS)
+			anchor.SetActiveRecursively(false);
 	}
 
 	public virtual 	void ShowQuestion()
 	{
-		
+		foreach (GameObject anchor in ANCHORS)
+			anchor.SetActiveRecursively(true);
+	}
+
+	public virtual void ClearGame()
+	{
+		HideQuestion();
+		ShowAnswer(false);
+		Que_Qustion_Text.text = string.Empty;
+	}
+
+	public virtual void ShowAnswer(bool bShow)
+	{
+		ShowRenderers(ANSWERS, bShow);
 	}
 
 	public virtual 	float RightScore()
@@ -122,7 +144,45 @@ public class DefaultGame {
 
     public virtual void ReleaseObject()
 	{
+		Que_Qustion_Text = null;
+		ANCHORS = null;
+		ANSWERS = null;
+	}
 
+	/// <summary>
+	/// Four choices with iRight at a random index, given out as iCorrect; Wrong is drawn again until
+	/// all four differ, so it must be able to give three values other than iRight.
+	/// </summary>
+	protected static int[] BuildChoices(int iRight, System.Func<int> Wrong, out int iCorrect)
+	{
+		iCorrect = Random.Range(0, 4);
+		int[] choices = new int[4];
+		System.Collections.Generic.List<int> used = new System.Collections.Generic.List<int>();
+		used.Add(iRight);
+		for (int i = 0; i < 4; i++)
+		{
+			int v = iRight;
+			while (i != iCorrect && used.Contains(v))
+				v = Wrong();
+			used.Add(v);
+			choices[i] = v;
+		}
+		return choices;
+	}
+
+	protected void Setup(TextMesh question, params GameObject[] anchors)
+	{
+		Que_Qustion_Text = question;
+		ANCHORS = anchors;
+	}
+
+	protected static void ShowRenderers(Component[] list, bool bShow)
+	{
+		foreach (Component c in list)
+		{
+			if (c != null)
+				c.renderer.enabled = bShow;
+		}
 	}
 
 }

@@ -1,0 +1,7 @@
+public enum LockState
+{
+	NONE,
+	FB_LOCK,
+	RANK_LOCK,
+	IAP_LOCK,
+}

@@ -1,0 +1,10 @@
+public enum TeldatiaADAlignment
+{
+	TopLeft,
+	TopCenter,
+	TopRight,
+	BottomLeft,
+	BottomCenter,
+	BottomRight,
+	Centered,
+}
