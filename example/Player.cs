@@ -67,22 +67,37 @@ public static class Player
 		Host.Step(Frame);
 	}
 
+	static string Ink(GameObject go)
+	{
+		Material m = go.renderer.material;
+		Color c = m.color;
+		return (c.r + c.g + c.b >= 3 || c.r + c.g + c.b <= 0 ? "" : string.Format(" in #{0:X2}{1:X2}{2:X2}", (int)(c.r * 255), (int)(c.g * 255), (int)(c.b * 255)))
+			+ (m.mainTexture == null ? "" : " with " + m.mainTexture.name);
+	}
+
 	static bool Shown(Component c) { return c.renderer == null || c.renderer.enabled; }
 
 	/// <summary>The texts, toggle faces and GUI drawings on screen now.</summary>
 	public static List<string> Screen()
 	{
-		List<string> lines = new List<string>();
+		List<string> lines = new List<string>(), pieces = new List<string>();
 		foreach (GameObject go in Host.Objects.Where(g => g.activeInHierarchy))
 		{
 			TextMesh tm = go.GetComponent<TextMesh>();
 			SpriteText st = go.GetComponent<SpriteText>();
 			UIStateToggleBtn tg = go.GetComponent<UIStateToggleBtn>();
-			string name = (go.transform.parent == null ? "" : go.transform.parent.gameObject.name + "/") + go.name.Replace("(Clone)", "");
-			if (tm != null && tm.text != string.Empty && Shown(tm)) lines.Add(name + ": " + tm.text.Replace("\n", " "));
+			string name = ((go.transform.parent == null ? "" : go.transform.parent.gameObject.name + "/") + go.name).Replace("(Clone)", "");
+			if (tm != null && tm.text != string.Empty && Shown(tm)) lines.Add(name + ": " + tm.text.Replace("\n", " ") + Ink(go));
 			if (st != null && st.Text != string.Empty && Shown(st)) lines.Add(name + ": " + st.Text);
 			if (tg != null && Shown(tg)) lines.Add(name + ": [" + tg.StateName + "]");
+			// The pieces a question lays out on its anchors: cubes, coloured squares.
+			UIButton3D b3 = go.GetComponent<UIButton3D>();
+			if (b3 != null && b3.controlState == UIButton3D.CONTROL_STATE.DISABLED) lines.Add(name + ": (disabled)");
+			if (tm == null && tg == null && go.renderer != null && go.renderer.enabled && (name.StartsWith("ANCHOR_QUE") || go.renderer.material.mainTexture != null)) pieces.Add(name + Ink(go));
+			RadarScript radar = go.GetComponent<RadarScript>();
+			if (radar != null) lines.Add(name + ": count " + radar.COUNT_AXIS.transform.localScale.y * 10 + "/10, speed " + radar.SPEED_AXIS.transform.localScale.y * 10 + "/10");
 		}
+		lines.AddRange(pieces.GroupBy(p => p).Select(g => g.Key + " x" + g.Count()));
 		lines.AddRange(Host.Drawn.Select(d => "GUI " + d));
 		return lines;
 	}
@@ -91,6 +106,15 @@ public static class Player
 	{
 		Say("--- " + title + " (scene " + Host.Scene + ")");
 		foreach (string line in Screen()) Say("    " + line);
+	}
+
+	/// <summary>Prints an offer that is showing and declines it.</summary>
+	public static bool Decline()
+	{
+		if (Find("Dialog") == null) return false;
+		Print("an offer");
+		Click("BTN_DialogCancel");
+		return true;
 	}
 
 	static void Say(string line) { if (!Quiet) Console.WriteLine(line); }

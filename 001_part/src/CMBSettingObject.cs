@@ -118,12 +118,16 @@ public class CMBSettingObject : MonoBehaviour
 
 	public void ShowIAPMessage()
 	{
-		ShowOffer("STR_OFFER_IAP", "full_version", OnIAPResult);
+		if (LocalControl.Instance.IsIAPLock)
+			ShowOffer("STR_OFFER_IAP", "full_version", OnIAPResult);
 	}
 
+	/// <summary>
+	/// Hides whatever offer the message shows.
+	/// </summary>
 	public void HideIAPMessage()
 	{
-		HideDialog("STR_OFFER_IAP");
+		HideDialog(null);
 	}
 
 	public void ShowIAPInTrainMessageDialog()

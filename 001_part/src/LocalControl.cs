@@ -167,6 +167,9 @@ public class LocalControl
 		Debug.Log("Init Local");
 		TextTable.Instance.Init();
 		LoadingObject = null;
+		SurvivalList = new ArrayList();
+		for (int i = (int)GameType.Arith; i <= (int)GameType.Memory; i++)
+			SurvivalList.Add(i);
 		
 		MusicObject = new GameObject("Music");
 		MusicObject.AddComponent<AudioSource>();

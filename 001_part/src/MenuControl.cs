@@ -51,6 +51,9 @@ public class MenuControl : MonoBehaviour
 
 		if (MUSIC_BG != null)
 			LocalControl.Instance.PlayMusic(MUSIC_BG);
+
+		if (SELECT_MENU.activeSelf)
+			LocalControl.Instance.ShowIapMessage();
 	}
 
 	void FadeOut()
