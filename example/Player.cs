@@ -127,6 +127,9 @@ public static class Player
 
 	public static bool Playing { get { return Equals(Field("IsPlaying"), true); } }
 
+	/// <summary>The stop phase of a question that shows its items first (ESP, Memory).</summary>
+	public static bool Stopped { get { return Equals(Field("IsStop"), true); } }
+
 	/// <summary>The round's answer index: the example's player always knows it.</summary>
 	public static int RightIndex { get { return (int)Field("CorrectIndex"); } }
 

@@ -19,7 +19,7 @@ public abstract class Fresh
 	/// <summary>Training records that unlock every game.</summary>
 	protected static void SaveAllRecords()
 	{
-		for (int i = 1; i <= 9; i++) PlayerPrefs.SetInt(((GameType)i).ToString(), 100);
+		for (int i = 1; i <= 8; i++) PlayerPrefs.SetInt(((GameType)i).ToString(), 100);
 	}
 
 	/// <summary>From the first scene to the game menu.</summary>
@@ -35,6 +35,14 @@ public abstract class Fresh
 		ToMenu(seed);
 		Player.Click("BTN_" + game);
 		Assert.True(Player.WaitFor(() => Player.Playing));
+	}
+
+	protected static string Screen { get { return string.Join("\n", Player.Screen()); } }
+
+	protected static void Answer(bool right)
+	{
+		Assert.True(Player.WaitForQuestion());
+		Player.Click("BTN_ANS" + ((right ? Player.RightIndex : (Player.RightIndex + 1) % 3) + 1));
 	}
 
 	protected static void NoErrors()

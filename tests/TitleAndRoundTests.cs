@@ -4,14 +4,6 @@ using Xunit;
 
 public class TitleAndRoundTests : Fresh
 {
-	static string Screen { get { return string.Join("\n", Player.Screen()); } }
-
-	static void Answer(bool right)
-	{
-		Assert.True(Player.WaitForQuestion());
-		Player.Click("BTN_ANS" + ((right ? Player.RightIndex : (Player.RightIndex + 1) % 3) + 1));
-	}
-
 	[Fact]
 	public void BootGoesThroughIntroAndLPSToTheTitle()
 	{

@@ -28,6 +28,7 @@ public class ESPGame : DefaultGame, InterfaceGames
 	{
 		Setup(question, anchors);
 		QuestionStop = stop;
+		Question = new GameControl.ESPQuestData();
 		Cards = new UIStateToggleBtn[anchors.Length];
 		for (int i = 0; i < anchors.Length; i++)
 		{

@@ -33,6 +33,7 @@ public class MemoryGame : DefaultGame, InterfaceGames
 		Setup(question, anchor);
 		MEMORY_PREFAB = prefab;
 		QuestionStop = stop;
+		iType = -1;
 	}
 
 	public void SetupAnswer(SpriteText[] answers)
