@@ -16,19 +16,28 @@ public static class Player
 	{
 		Host.Reset();
 		UnityEngine.Random.seed = seed;
-		foreach (Type t in new[] { typeof(LocalControl), typeof(LPSConfigManager), typeof(LPSDataManager) })
+		foreach (Type t in new[] { typeof(LocalControl), typeof(LPSManager), typeof(LPSConfigManager), typeof(LPSDataManager) })
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.FieldType == t))
 				f.SetValue(null, null);
 		Scenes.Register();
 		Host.LoadLevel(firstScene);
 	}
 
-	public static void Wait(float seconds) { Host.Run(seconds, Frame); }
+	/// <summary>Frames take their time on the clock too, as on a device, while a server is asked.</summary>
+	public static bool RealTime;
+
+	static void Step()
+	{
+		Host.Step(Frame);
+		if (RealTime) System.Threading.Thread.Sleep((int)(Frame * 1000));
+	}
+
+	public static void Wait(float seconds) { WaitFor(() => false, seconds); }
 
 	/// <summary>Steps frames until done() holds, for at most the given seconds.</summary>
 	public static bool WaitFor(Func<bool> done, float seconds = 30)
 	{
-		for (float t = 0; t < seconds && !done(); t += Frame) Host.Step(Frame);
+		for (float t = 0; t < seconds - 1e-4f && !done(); t += Frame) Step();
 		return done();
 	}
 
@@ -49,14 +58,14 @@ public static class Player
 			|| (c is UIButton && ((UIButton)c).controlState == UIButton.CONTROL_STATE.DISABLED);
 		Say("> tap " + name + (disabled ? " (disabled)" : ""));
 		if (!disabled) c.scriptWithMethodToInvoke.gameObject.SendMessage(c.methodToInvoke);
-		Host.Step(Frame);
+		Step();
 	}
 
 	public static void Press(KeyCode key)
 	{
 		Say("> key " + key);
 		Input.Press(key);
-		Host.Step(Frame);
+		Step();
 	}
 
 	/// <summary>A tap on the screen at a GUI point.</summary>
@@ -64,7 +73,7 @@ public static class Player
 	{
 		Say("> tap at (" + x + ", " + y + ")");
 		Input.Click(new Vector2(x, y));
-		Host.Step(Frame);
+		Step();
 	}
 
 	static string Ink(GameObject go)

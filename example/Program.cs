@@ -6,11 +6,13 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] == "lps") return Lps.Play();
 		PlayerPrefs.File = args.Length > 1 ? args[1] : null;
 		Player.Boot();
 		Player.WaitFor(() => Player.Find("BTN_Start") != null && LocalControl.Instance.IsLpsLoadingFinished);
 		Player.Wait(1);
-		Player.Print("title");
+		TeldatiaAdMob.Instance.ShowBanner(TeldatiaADAlignment.BottomCenter);
+		Player.Print("title, with the ad banner asked for");
 		Player.Click("BTN_Start");
 		Player.Print("game menu");
 

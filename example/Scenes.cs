@@ -87,7 +87,7 @@ public static class Scenes
 		Host.Asset("Prefabs/Game/Cube", () => Vis("Cube"));
 		Host.Asset("Prefabs/Game/RainbowCell", () => Vis("RainbowCell"));
 		Host.Asset("Prefabs/Game/MemoryNumber", () => Add<TextMesh>("MemoryNumber").gameObject);
-		Host.Asset("Prefabs/Ads/FakeBanner", () => Vis("FakeBanner"));
+		Host.Asset("Prefabs/Ads/FakeBanner", () => Text("FakeBanner", null, "AD"));
 		Host.Asset("Prefabs/UI/UI_FadeInOut", () => Add<FadeInOutPanel>("UI_FadeInOut").gameObject);
 		Host.Asset("Prefabs/UI/UI_Waiting", () => Add<WaitingPanel>("UI_Waiting").gameObject);
 		Host.Asset("Prefabs/UI/UI_Loading", () =>

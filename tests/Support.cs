@@ -12,6 +12,7 @@ public abstract class Fresh
 		PlayerPrefs.DeleteAll();
 		BillingService.AnswerPaidForTest(false);
 		Player.Quiet = true;
+		Player.RealTime = false;
 	}
 
 	protected static LocalControl Local { get { return LocalControl.Instance; } }

@@ -99,7 +99,7 @@ public  class TeldatiaHttpHelper
             int iValIndex1 = m_WWW.text.IndexOf("=", iIndex);
             int iValIndex2 = m_WWW.text.IndexOf("\n", iValIndex1);
 
-            return m_WWW.text.Substring(iValIndex1 + 1, iValIndex2 - iValIndex1);
+            return m_WWW.text.Substring(iValIndex1 + 1, iValIndex2 - iValIndex1 - 1);
         }
 
         return string.Empty;

@@ -54,13 +54,14 @@ namespace UnityEngine
 		/// <summary>A blank asset that Resources.Load gives for the path; "Folder/*" serves a whole folder.</summary>
 		public static void Asset(string path, Func<Object> make) { makers[path] = make; }
 
-		/// <summary>Drops every object, coroutine and loaded asset: a fresh start of the program.</summary>
+		/// <summary>Drops every object, coroutine and asset: a fresh start of the program.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToList()) go.Kill();
 			objects.Clear();
 			routines.Clear();
 			assets.Clear();
+			makers.Clear();
 			Log.Clear();
 			pending = null;
 			Time.time = 0;
