@@ -39,6 +39,7 @@ public class SurvivalAndOfferTests : Fresh
 		Transform egg = Player.Find("ANCHOR_EGG").transform.GetChild(0), copy = Host.Objects.First(g => g.name == "FB_ANCHOR_EGG").transform.GetChild(0);
 		Assert.StartsWith("Egg_SumSurvivalBad2", egg.gameObject.name);
 		Assert.StartsWith("TXTR_SumEggBad20", egg.FindChild("MOD_Egg 1").gameObject.renderer.material.mainTexture.name);
+		Assert.NotNull(egg.gameObject.animation.playing);
 		Assert.True(egg.gameObject.GetComponent<SoundEvent>().On);
 		Assert.False(copy.gameObject.GetComponent<SoundEvent>().On);
 		Assert.Equal("EggVoice", Local.SoundObject.audio.lastOneShot.name);
@@ -127,6 +128,26 @@ public class SurvivalAndOfferTests : Fresh
 		Player.Click("BTN_DialogBuy");
 		Assert.True(Local.IsIAPLock);
 		NoErrors();
+	}
+
+	[Fact]
+	public void TheFullVersionMessageComesFromTheThirdTrainingAndHides()
+	{
+		ToMenu();
+		CMBSettingObject cmb = Local.cmbSetting;
+		Local.ShowIapMessage();
+		Local.ShowIapMessage();
+		Assert.Null(Player.Find("Dialog"));
+		Local.ShowIapMessage();
+		Assert.Contains("Dialog/DialogText: Get the full version: every game and survival!", Player.Screen());
+		cmb.HideIAPMessage();
+		Assert.Null(Player.Find("Dialog"));
+		cmb.ShowIAPInTrainMessageDialog();
+		cmb.HidePayCityDialog();
+		Assert.NotNull(Player.Find("Dialog"));
+		Player.Click("BTN_DialogCancel");
+		Assert.Null(Player.Find("Dialog"));
+		Assert.True(Local.IsIAPLock);
 	}
 
 	[Fact]

@@ -109,7 +109,7 @@ public class TitleAndRoundTests : Fresh
 		Assert.Contains("UI_Judgment: A slow start. Try again!", Player.Screen());
 		Assert.Contains("ANCHOR_NEW_RECORD/NewRecordText: NEW RECORD!", Player.Screen());
 		Assert.Equal(15, Local.GetRecord(GameType.Arith));
-		Assert.Contains("Textures/TXTR_SumEggBad50", Player.Find("UI_EGG_FACE").renderer.material.mainTexture.name.Insert(0, "Textures/"));
+		Assert.StartsWith("TXTR_SumEggBad50", Player.Find("UI_EGG_FACE").renderer.material.mainTexture.name);
 
 		Player.Click("BTN_Retry");
 		Assert.True(Player.WaitFor(() => Player.Playing));

@@ -24,7 +24,6 @@ public class Cube3DGame : DefaultGame, InterfaceGames
 
 	List<GameControl.Cube3DQuestData> Piles;
 	GameObject CUBE_PREFAB;
-	List<GameObject> Cubes = new List<GameObject>();
 
 	public void SetupObject(TextMesh question, GameObject anchor, TextAsset cubeData, GameObject prefab)
 	{
@@ -101,7 +100,7 @@ public class Cube3DGame : DefaultGame, InterfaceGames
 	{
 		GameControl.Cube3DQuestData q = (GameControl.Cube3DQuestData)oQuestion;
 		ShowQuestion();
-		BuildPile(q, new Vector3(q.Rotation[0], q.Rotation[1], q.Rotation[2]), CUBE_PREFAB, ANCHORS[0], Cubes);
+		BuildPile(q, new Vector3(q.Rotation[0], q.Rotation[1], q.Rotation[2]), CUBE_PREFAB, ANCHORS[0], PIECES);
 		Que_Qustion_Text.text = TextTable.Instance.GetRandomText("STR_Q_CUBE3D");
 		for (int i = 0; i < 4; i++)
 			((SpriteText)ANSWERS[i]).Text = q.Ans[i].ToString();
@@ -109,18 +108,9 @@ public class Cube3DGame : DefaultGame, InterfaceGames
 		return q.CorrectAns;
 	}
 
-	public override void ClearGame()
-	{
-		foreach (GameObject cube in Cubes)
-			Object.Destroy(cube);
-		Cubes.Clear();
-		base.ClearGame();
-	}
-
 	public override void ReleaseObject()
 	{
 		base.ReleaseObject();
-		Cubes.Clear();
 		CUBE_PREFAB = null;
 	}
 }

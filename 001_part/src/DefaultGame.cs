@@ -47,6 +47,10 @@ public class DefaultGame {
     protected TextMesh Que_Qustion_Text;
     protected GameObject[] ANCHORS;
     protected Component[] ANSWERS;
+    /// <summary>
+    /// The objects a question lays out (squares, numbers, cubes); ClearGame destroys them.
+    /// </summary>
+    protected System.Collections.Generic.List<GameObject> PIECES = new System.Collections.Generic.List<GameObject>();
 
     public DefaultGame()
 	{
@@ -72,6 +76,9 @@ public class DefaultGame {
 
 	public virtual void ClearGame()
 	{
+		foreach (GameObject piece in PIECES)
+			Object.Destroy(piece);
+		PIECES.Clear();
 		HideQuestion();
 		ShowAnswer(false);
 		Que_Qustion_Text.text = string.Empty;
@@ -147,6 +154,7 @@ public class DefaultGame {
 		Que_Qustion_Text = null;
 		ANCHORS = null;
 		ANSWERS = null;
+		PIECES.Clear();
 	}
 
 	/// <summary>

@@ -25,7 +25,6 @@ public class MemoryGame : DefaultGame, InterfaceGames
 
 	GameObject MEMORY_PREFAB;
 	System.Action<bool> QuestionStop;
-	List<GameObject> Numbers = new List<GameObject>();
 	int iType = -1;
 
 	public void SetupObject(TextMesh question, GameObject anchor, GameObject prefab, System.Action<bool> stop)
@@ -78,7 +77,7 @@ public class MemoryGame : DefaultGame, InterfaceGames
 			GameObject go = Object.Instantiate(MEMORY_PREFAB, pos, Quaternion.identity) as GameObject;
 			go.transform.parent = ANCHORS[0].transform;
 			go.GetComponent<TextMesh>().text = q.number[i].ToString();
-			Numbers.Add(go);
+			PIECES.Add(go);
 		}
 		for (int i = 0; i < 4; i++)
 			((SpriteText)ANSWERS[i]).Text = q.Ans[i].ToString();
@@ -104,16 +103,12 @@ public class MemoryGame : DefaultGame, InterfaceGames
 	public override void ClearGame()
 	{
 		iType = -1;
-		foreach (GameObject go in Numbers)
-			Object.Destroy(go);
-		Numbers.Clear();
 		base.ClearGame();
 	}
 
 	public override void ReleaseObject()
 	{
 		base.ReleaseObject();
-		Numbers.Clear();
 		MEMORY_PREFAB = null;
 		QuestionStop = null;
 	}

@@ -24,7 +24,6 @@ public class RainbowGame : DefaultGame, InterfaceGames
 	public float CELL_SIZE = 1.2f;
 
 	GameObject RAINBOW_PREFAB;
-	List<GameObject> Cells = new List<GameObject>();
 
 	public void SetupObject(TextMesh question, GameObject anchor, GameObject prefab)
 	{
@@ -111,7 +110,7 @@ public class RainbowGame : DefaultGame, InterfaceGames
 				GameObject cell = Object.Instantiate(RAINBOW_PREFAB, pos, Quaternion.identity) as GameObject;
 				cell.transform.parent = ANCHORS[0].transform;
 				cell.renderer.material.color = LocalControl.Instance.ColorIndex[q.mapcolor[y * q.length + x]];
-				Cells.Add(cell);
+				PIECES.Add(cell);
 			}
 		}
 		Que_Qustion_Text.text = TextTable.Instance.GetRandomText(TYPES[q.type]);
@@ -124,18 +123,9 @@ public class RainbowGame : DefaultGame, InterfaceGames
 		return q.CorrectAns;
 	}
 
-	public override void ClearGame()
-	{
-		foreach (GameObject cell in Cells)
-			Object.Destroy(cell);
-		Cells.Clear();
-		base.ClearGame();
-	}
-
 	public override void ReleaseObject()
 	{
 		base.ReleaseObject();
-		Cells.Clear();
 		RAINBOW_PREFAB = null;
 	}
 }

@@ -25,7 +25,6 @@ public class SpaceGame : DefaultGame, InterfaceGames
 	List<GameControl.Cube3DQuestData> Piles;
 	List<Vector3> Rotations = new List<Vector3>();
 	GameObject CUBE_PREFAB;
-	List<GameObject> Cubes = new List<GameObject>();
 
 	public void SetupObject(TextMesh question, GameObject[] anchors, TextAsset cubeData, GameObject prefab, TextAsset spaceData)
 	{
@@ -68,7 +67,7 @@ public class SpaceGame : DefaultGame, InterfaceGames
 		for (int i = 0; i < ANCHORS.Length; i++)
 		{
 			int iPile = (i == 0 || i == q.CorrectAns + 1) ? q.iIndex : q.iNextIndex;
-			Cube3DGame.BuildPile(Piles[iPile], q.vRotation[i], CUBE_PREFAB, ANCHORS[i], Cubes);
+			Cube3DGame.BuildPile(Piles[iPile], q.vRotation[i], CUBE_PREFAB, ANCHORS[i], PIECES);
 		}
 		Que_Qustion_Text.text = TextTable.Instance.GetRandomText("STR_Q_SPACE");
 		for (int i = 0; i < 4; i++)
@@ -80,18 +79,9 @@ public class SpaceGame : DefaultGame, InterfaceGames
 		return q.CorrectAns;
 	}
 
-	public override void ClearGame()
-	{
-		foreach (GameObject cube in Cubes)
-			Object.Destroy(cube);
-		Cubes.Clear();
-		base.ClearGame();
-	}
-
 	public override void ReleaseObject()
 	{
 		base.ReleaseObject();
-		Cubes.Clear();
 		CUBE_PREFAB = null;
 	}
 }

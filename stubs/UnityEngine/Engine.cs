@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static int frameCount;
 	}
 
-	public enum KeyCode { None, Escape, Return }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{

@@ -205,15 +205,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void Stop(MonoBehaviour owner, string method)
-		{
-			foreach (Coroutine c in routines.Where(r => r.owner == (object)owner && (method == null || r.routine.GetType().Name.Contains("<" + method + ">"))).ToList())
-			{
-				c.done = true;
-				routines.Remove(c);
-			}
-		}
-
 		static void Advance(Coroutine c)
 		{
 			bool more;
@@ -272,12 +263,6 @@ namespace UnityEngine
 				LoadLevel(scene);
 				op.isDone = true;
 			}
-		}
-
-		/// <summary>Steps frames for the given simulated seconds.</summary>
-		public static void Run(float seconds, float dt = 0.05f)
-		{
-			for (float t = 0; t < seconds - 1e-4f; t += dt) Step(dt);
 		}
 	}
 }

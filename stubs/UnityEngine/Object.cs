@@ -39,7 +39,6 @@ namespace UnityEngine
 		}
 
 		public static void Destroy(Object o) { DestroyImmediate(o); }
-		public static void Destroy(Object o, float t) { DestroyImmediate(o); }
 
 		public static void DestroyImmediate(Object o)
 		{
@@ -150,6 +149,7 @@ namespace UnityEngine
 			{
 				Component cc = c.Copy();
 				cc.gameObject = copy;
+				if (cc is MonoBehaviour) ((MonoBehaviour)cc).awoken = ((MonoBehaviour)cc).started = false;
 				copy.components.Add(cc);
 				map[c] = cc;
 			}
@@ -225,8 +225,6 @@ namespace UnityEngine
 		{
 			return Host.Start(this, (IEnumerator)Host.Call(this, Host.Method(GetType(), method), value));
 		}
-		public void StopCoroutine(string method) { Host.Stop(this, method); }
-		public void StopAllCoroutines() { Host.Stop(this, null); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -247,8 +245,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return up_ == null ? this : up_.root; } }
-		public Vector3 localPosition { get { return position; } set { position = value; } }
-		public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -267,7 +263,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform Find(string name) { return FindChild(name); }
 
 		public void Rotate(Vector3 euler) { rotation = rotation * Quaternion.Euler(euler); }
 		public void LookAt(Transform target, Vector3 worldUp) { rotation = Quaternion.LookRotation(target.position - position, worldUp); }
