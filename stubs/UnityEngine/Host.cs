@@ -42,7 +42,7 @@ namespace UnityEngine
 		static Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		static string pending;
 		static AsyncOperation pendingOp;
-		public static bool Building;
+		internal static bool Building;
 		public static string Scene;
 		public static List<string> Log = new List<string>();
 		public static List<string> Drawn = new List<string>();
