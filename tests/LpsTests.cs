@@ -68,9 +68,11 @@ public class LpsTests : Fresh
 		Assert.True(Player.WaitFor(() => Drawn("LPSJoyStick/2.png"), 5));
 		Player.Tap(200, 200);
 		string url = Host.Log.Single(l => l.StartsWith("OpenURL http://127.0.0.1/lps/promo/joystick?"));
-		Assert.Contains("lps_id=99&", url);
-		Assert.Contains("member_id=" + LPSDataManager.Instance.memberID + "&", url);
-		Assert.Contains("width=480&", url);
+		string[] fields = url.Split('?')[1].Split('&');
+		Assert.Contains("lps_id=99", fields);
+		Assert.Contains("member_id=" + LPSDataManager.Instance.memberID, fields);
+		Assert.Contains("width=480", fields);
+		Assert.DoesNotContain("", fields);
 	}
 
 	[Fact]
@@ -97,12 +99,19 @@ public class LpsTests : Fresh
 		TeldatiaHttpHelper helper = new TeldatiaHttpHelper(LPSConfigManager.Instance.ContentHost + "Server_Version");
 		helper.POST("lps_id", "7");
 		helper.POST("lps_id", "8");
-		Assert.Equal("?lps_id=7&", helper.GetPostString());
+		Assert.Equal("?lps_id=7", helper.GetPostString());
 		helper.Send();
 		Assert.True(Player.WaitFor(() => helper.isDone, 5));
 		Assert.Single(Asked("Server_Version lps_id=7"));
 		Assert.Equal("4", helper.GET("joy_frames"));
 		Assert.Equal("TW", helper.GET("country_id"));
+		Assert.Equal(string.Empty, helper.GET("no_such_name"));
+
+		File.WriteAllText("/tmp/lps-reply.txt", "version=3\njoy_frames=4");
+		helper = new TeldatiaHttpHelper("file:///tmp/lps-reply.txt");
+		helper.Send();
+		Assert.True(Player.WaitFor(() => helper.isDone, 5));
+		Assert.Equal("4", helper.GET("joy_frames"));
 	}
 
 	[Fact]
@@ -112,6 +121,11 @@ public class LpsTests : Fresh
 		Assert.True(Player.WaitFor(() => Player.Find("LPSPlane") != null && Player.Find("LPSPlane").renderer.material.mainTexture != null, 5));
 		GameObject plane = Player.Find("LPSPlane");
 		Assert.Equal(new Vector2(400, 300), LPSDataManager.Instance.bastBannerSize);
+		ITeldatiaLPSBanner banner = new LPSBanner();
+		banner.SetBannerSize(new Vector2(800, 600));
+		banner.SetBannerSize(new Vector2(200, 150));
+		Assert.Equal(new Vector2(200, 150), banner.GetBannerSize());
+		banner.CloseBanner();
 		Player.Tap(340, 400);
 		Assert.Single(Host.Log, "OpenURL http://127.0.0.1/lps/promo/banner");
 		Assert.True(Player.WaitFor(() => Asked("PageViewLog_Type2").Length == 1, 2));
@@ -137,6 +151,7 @@ public class LpsTests : Fresh
 		Assert.Equal(2, Host.Log.Count(l => l == "AdMob banner smartBanner at BottomRight"));
 		ads.HideBanner();
 		Assert.Contains("AdMob banner destroyed", Host.Log);
+		Assert.False(fake.activeSelf);
 		Assert.Equal(new Vector2(468, 60), ads.GetBannerSize(TeldatiaBannerType.Pad_468x60));
 		Assert.Equal(Vector2.zero, ads.GetBannerSize(TeldatiaBannerType.SmartBanner));
 

@@ -245,7 +245,7 @@ class JoyStickOnGUI : BannerOnGUI
 				m_PlayIndex = 0;
 			}
 		}
-		else
+		else if (Event.current.type == EventType.Repaint)
 		{
 			m_FrameSleepTime += Time.deltaTime;
 		}

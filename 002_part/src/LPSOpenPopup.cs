@@ -383,10 +383,10 @@ public class LPSBanner : ITeldatiaLPSBanner
 	{
 		Vector2 _BastSize = m_Plane.GetBannerSize();
 		Vector3 _TheScale = m_Banner.transform.localScale;
-		// Scale is relative to the plane's base size and multiplied into the current scale; e.g.
-		// base 400 wide and a request of 800 doubles x.
-		_TheScale.x *= iSize.x / _BastSize.x;
-		_TheScale.y *= iSize.y / _BastSize.y;
+		// Scale is relative to the plane's base size; e.g. base 400 wide and a request of 800
+		// doubles x.
+		_TheScale.x = iSize.x / _BastSize.x;
+		_TheScale.y = iSize.y / _BastSize.y;
 
 		m_Banner.transform.localScale = _TheScale;
 	}

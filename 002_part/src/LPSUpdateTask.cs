@@ -52,6 +52,7 @@ public class CheckInternet : TeldatiaUpdateTask
 			}
 			else
 			{
+				m_HasInternet = false;
 				Stop();
 			}
 		}

@@ -12,8 +12,8 @@ public class TeldatiaAdMob : MonoBehaviour {
 	private bool bEnable;
 	//只要螢幕轉向就會是新的狀態
 	ScreenOrientation nowOrientation;
-	private float BannerWidth = Screen.width >= 800 || Screen.height >= 800 ? 320 : 160;
-	private float BannerHeight = Screen.width >= 800 || Screen.height >= 800 ? 70 : 35;
+	private float BannerWidth;
+	private float BannerHeight;
 	/// <summary>
 	/// Android平台申請前的廣告ID
 	/// </summary>
@@ -50,6 +50,8 @@ public class TeldatiaAdMob : MonoBehaviour {
 	#region 
 	// Use this for initialization
 	void Awake () {
+		BannerWidth = Screen.width >= 800 || Screen.height >= 800 ? 320 : 160;
+		BannerHeight = Screen.width >= 800 || Screen.height >= 800 ? 70 : 35;
 		//如果場景中已有此script的物件就立即刪除
 		if (m_Instance == null) {
 			m_Instance = this;
@@ -98,6 +100,8 @@ public class TeldatiaAdMob : MonoBehaviour {
 		// Clearing bEnable stops RotateToOrientaion from recreating the banner.
 		bEnable = false;
 		AdMobAndroid.destroyBanner();
+		if(FakeBanner != null)
+			FakeBanner.SetActiveRecursively(false);
 	}
 	#endregion
 	#region 初始化橫幅的大小

@@ -94,10 +94,19 @@ public  class TeldatiaHttpHelper
     {
         if (m_WWW.text != null)
         {
-            // The value is read from the first "=" that follows the first match of the name.
+            // The value is read from the first "=" that follows the first match of the name, up to
+            // the line's end; a name or "=" that is not there gives an empty string.
             int iIndex = m_WWW.text.IndexOf( iPropertyName) ;
-            int iValIndex1 = m_WWW.text.IndexOf("=", iIndex);
+            int iValIndex1 = iIndex < 0 ? -1 : m_WWW.text.IndexOf("=", iIndex);
+            if (iValIndex1 < 0)
+            {
+                return string.Empty;
+            }
             int iValIndex2 = m_WWW.text.IndexOf("\n", iValIndex1);
+            if (iValIndex2 < 0)
+            {
+                iValIndex2 = m_WWW.text.Length;
+            }
 
             return m_WWW.text.Substring(iValIndex1 + 1, iValIndex2 - iValIndex1 - 1);
         }
@@ -156,13 +165,13 @@ public  class TeldatiaHttpHelper
     {
         string iOut = "?";
 
-        foreach (DictionaryEntry iE in m_PostArgs)
+        foreach (DictionaryEntry iE in m_PostArgs ?? new Hashtable())
         {
             Debug.Log(iE.Key.ToString() + " , " + (iE.Key == null) + " , " + (iE.Value == null));
 						iOut += iE.Key.ToString() + "=" + iE.Value.ToString() + "&";
         }
 
-				iOut.Substring (iOut.Length - 1 , 1);
+				iOut = iOut.Substring (0 , iOut.Length - 1);
         return iOut;
     }
 

@@ -289,6 +289,10 @@ namespace UnityEngine
 
 	public class GUIStyle { public TextAnchor alignment; }
 
+	// The host calls OnGUI once a frame, as its repaint event.
+	public enum EventType { Repaint }
+	public class Event { public static readonly Event current = new Event(); public EventType type = EventType.Repaint; }
+
 	public static class GUI
 	{
 		public static int depth;
