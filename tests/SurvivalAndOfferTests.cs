@@ -58,6 +58,23 @@ public class SurvivalAndOfferTests : Fresh
 	}
 
 	[Fact]
+	public void TheShareResultMessageShowsAndGoesWithNoWaitingPanel()
+	{
+		Player.Boot("SumSurvival");
+		Player.Wait(0.5f);
+		SumSurvivalControl result = Player.Get<SumSurvivalControl>();
+		result.ANCHOR_SumFBMessage = new GameObject("ANCHOR_SumFBMessage");
+		result.SumFBMessage_Prefab = new GameObject("SumFBMessage");
+		result.SumFBMessage_Prefab.AddComponent<UIButton>();
+		result.FBWaitingUnlock();
+		Player.Wait(0.1f);
+		Assert.NotNull(Player.Find("SumFBMessage(Clone)"));
+		Player.Wait(2);
+		Assert.Null(Player.Find("SumFBMessage(Clone)"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void SurvivalEndsWhenTheQuestionClockRunsOut()
 	{
 		SaveAllRecords();

@@ -573,8 +573,8 @@ public class SumSurvivalControl : MonoBehaviour {
 
                 RenderTexture.active = FB_Texture;
                 // Reads from FB_Texture when it is the active render target and writes into the
-                // texture at x offset 65.
-                tex.ReadPixels(new Rect(0, 512, tex.width, tex.height), 65, 0, false);
+                // texture at x offset 65, as wide as the texture leaves room for.
+                tex.ReadPixels(new Rect(0, 512, tex.width - 65, tex.height), 65, 0, false);
                 tex.Apply();
                 yield return null;
 
@@ -602,6 +602,7 @@ public class SumSurvivalControl : MonoBehaviour {
 
             // Create converter it to a PNG file
             PICTURE = tex.EncodeToPNG();
+            Destroy(tex);
         }
         Debug.Log("Get Picture Ok.");
 
@@ -699,7 +700,7 @@ public class SumSurvivalControl : MonoBehaviour {
             FBMessageObj.transform.localScale = new Vector3(FBMessageObj.transform.localScale.x * ANCHOR_SumFBMessage.transform.localScale.x,
                                                     FBMessageObj.transform.localScale.y * ANCHOR_SumFBMessage.transform.localScale.y,
                                                     FBMessageObj.transform.localScale.z * ANCHOR_SumFBMessage.transform.localScale.z);
-            FBMessageObj.transform.Rotate(ANCHOR_SumFBMessage.transform.localEulerAngles + FBMessageObj.transform.localEulerAngles);
+            FBMessageObj.transform.Rotate(ANCHOR_SumFBMessage.transform.localEulerAngles + SumFBMessage_Prefab.transform.localEulerAngles);
             FBMessageObj.transform.parent = ANCHOR_SumFBMessage.transform;
 
             if (bSuccess)
@@ -720,9 +721,8 @@ public class SumSurvivalControl : MonoBehaviour {
 
     IEnumerator ShowFBResultWait(bool bSuccess)
     {
-        // The wait uses the waiting panel's fade time. pWaitingPanel must be set here, or this
-        // line throws.
-        yield return new WaitForSeconds(pWaitingPanel.GetComponent<WaitingPanel>().FadeTime);
+        // The wait uses the waiting panel's fade time, or none when no waiting panel was set.
+        yield return new WaitForSeconds(pWaitingPanel ? pWaitingPanel.GetComponent<WaitingPanel>().FadeTime : 0);
         FBMessageObj.SetActiveRecursively(true);
 
         if (bSuccess)

@@ -513,8 +513,8 @@ public class SumTrainControl : MonoBehaviour
 				
 				RenderTexture.active = FB_Texture;
 				// This copies the upper 512 rows of the 1024-high render texture, placed 65 pixels
-				// in from the left of the destination.
-				tex.ReadPixels(new Rect(0,512,tex.width,tex.height),65,0,false);
+				// in from the left of the destination, as wide as the destination leaves room for.
+				tex.ReadPixels(new Rect(0,512,tex.width-65,tex.height),65,0,false);
 				tex.Apply();
 				yield return null;
 
@@ -539,6 +539,7 @@ public class SumTrainControl : MonoBehaviour
 				false	// don't update mipmaps
 			);
 			PICTURE = tex.EncodeToPNG();
+			GameObject.Destroy(tex);
 		}
 				
 		Debug.Log("Get Picture Ok.");
@@ -634,7 +635,7 @@ public class SumTrainControl : MonoBehaviour
 			FBMessageObj.transform.localScale = new Vector3(FBMessageObj.transform.localScale.x* ANCHOR_SumFBMessage.transform.localScale.x, 
 															FBMessageObj.transform.localScale.y* ANCHOR_SumFBMessage.transform.localScale.y, 
 															FBMessageObj.transform.localScale.z* ANCHOR_SumFBMessage.transform.localScale.z);
-			FBMessageObj.transform.Rotate(ANCHOR_SumFBMessage.transform.localEulerAngles + FBMessageObj.transform.localEulerAngles);
+			FBMessageObj.transform.Rotate(ANCHOR_SumFBMessage.transform.localEulerAngles + SumFBMessage_Prefab.transform.localEulerAngles);
 			FBMessageObj.transform.parent=ANCHOR_SumFBMessage.transform;
 			
 			if(bSuccess)
@@ -654,8 +655,8 @@ public class SumTrainControl : MonoBehaviour
 	
 	IEnumerator ShowFBResultWait(bool bSuccess)
 	{
-		// pWaitingPanel must be set here, otherwise this coroutine fails.
-		yield return new WaitForSeconds(pWaitingPanel.GetComponent<WaitingPanel>().FadeTime);
+		// The wait uses the waiting panel's fade time, or none when no waiting panel was set.
+		yield return new WaitForSeconds(pWaitingPanel ? pWaitingPanel.GetComponent<WaitingPanel>().FadeTime : 0);
 		FBMessageObj.SetActiveRecursively(true);
 		if(bSuccess)
 			FBMessageObj.GetComponentInChildren<ParticleSystem>().Play();
