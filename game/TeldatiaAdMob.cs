@@ -241,7 +241,7 @@ public class TeldatiaAdMob : MonoBehaviour {
 	void Start () {
 	
 	}
-	#region αdmob的回調
+	#region admob的回調
 	public void adViewFailedToReceiveAdEvent(string error){
 		Debug.Log("adViewFailedToReceiveAdEvent"+error);
 	if(FakeBanner != null)
