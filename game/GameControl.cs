@@ -1591,7 +1591,7 @@ public class GameControl : MonoBehaviour
 		// fall to the default case, which nulls GameQuestion and plays no question.
 		System.Type qType = QuestionList[iQuestIndex].GetType();	
 	
-		switch (qType.Name as string)
+		switch (qType.Name)
 		{
 		case "ArithQuestData":
 			GameQuestion = ArithGame.Instance;

@@ -508,7 +508,7 @@ public class LocalControl
 		}
 		
 		iSpeed = 0;
-		float t = fSurvivalTime/(float)iQuestCounts;
+		float t = fSurvivalTime/iQuestCounts;
 
 		if (t < .55f) 
         {

@@ -273,7 +273,7 @@ public class SumTrainControl : MonoBehaviour
 			}
 		}
 		
-		Playtomic.Log.LevelAverageMetric("Score",LocalControl.Instance.GetGameType.ToString(),(double)iScore);
+		Playtomic.Log.LevelAverageMetric("Score",LocalControl.Instance.GetGameType.ToString(),iScore);
 		
 		SpriteText pScore=UI_SCORE.GetComponent("SpriteText") as SpriteText;
 		pScore.Text=iScore.ToString();
@@ -605,7 +605,7 @@ public class SumTrainControl : MonoBehaviour
 			ShowFBResult(true);
 			
 			Playtomic.Log.CustomMetric("FaceBookPostTrain");
-			Playtomic.Log.LevelAverageMetric("FaceBookScore",LocalControl.Instance.GetGameType.ToString(),(double)iScore);
+			Playtomic.Log.LevelAverageMetric("FaceBookScore",LocalControl.Instance.GetGameType.ToString(),iScore);
 			Playtomic.Log.LevelCounterMetric(PT_STRING,"FB_Judgment",false);
 			
 			// This is a running total of successful posts, kept across sessions.
@@ -613,7 +613,7 @@ public class SumTrainControl : MonoBehaviour
 			fb_post_count+=1;
 			DataManager.getInstance().SetInt("FB_Post", fb_post_count);
 			
-			Playtomic.Log.LevelAverageMetric("FackBookPostImage","FB_Post_Count",(double)fb_post_count);
+			Playtomic.Log.LevelAverageMetric("FackBookPostImage","FB_Post_Count",fb_post_count);
 			Playtomic.Log.LevelCounterMetric("FackBookEgg","FB_Post_Count");
 	    }
 	    
