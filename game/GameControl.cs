@@ -44,7 +44,7 @@ public class GameControl : MonoBehaviour
 	SpriteText[] textList = null;
 	UIStateToggleBtn[] toggleMoraList = null;
 	UIStateToggleBtn[] toggleESPList = null;
-	TextMesh[] ColorList2 = null;
+	TextMesh[] colorTextList = null;
 
 	// PauseObj
 	public GameObject UI_LOADING_321;
@@ -191,7 +191,7 @@ public class GameControl : MonoBehaviour
 		}
 		
 	
-		// The four answer buttons share index order with textList, ColorList2, toggleESPList,
+		// The four answer buttons share index order with textList, colorTextList, toggleESPList,
 		// ANCHOR_VFX[0..3] and MarkList. Index i everywhere means answer i+1.
 		btnList = new UIButton3D[4];
 		btnList[0] = BTN_ANS1.GetComponent("UIButton3D") as UIButton3D;
@@ -215,7 +215,7 @@ public class GameControl : MonoBehaviour
 
 		toggleESPList  = new UIStateToggleBtn[4];
 		
-		ColorList2 = new TextMesh[4];
+		colorTextList = new TextMesh[4];
 	
 		GameObject go = null;
 		
@@ -276,28 +276,28 @@ public class GameControl : MonoBehaviour
 		// Button1
 		Transform tr = BTN_ANS1.transform.FindChild("ANCHOR_RainbowAA01").transform;
 		go = Instantiate(Resources.Load("Prefabs/Test/TEST_Color"), tr.position, Quaternion.identity) as GameObject;
-		ColorList2[0] = (TextMesh)go.GetComponent("TextMesh");
+		colorTextList[0] = (TextMesh)go.GetComponent("TextMesh");
 		go.transform.parent = tr;
 		go.renderer.material.color = Color.black;
 		
 		// Button2
 		tr = BTN_ANS2.transform.FindChild("ANCHOR_RainbowAA02").transform;
 		go = Instantiate(Resources.Load("Prefabs/Test/TEST_Color"), tr.position, tr.rotation) as GameObject;
-		ColorList2[1] = (TextMesh)go.GetComponent("TextMesh");
+		colorTextList[1] = (TextMesh)go.GetComponent("TextMesh");
 		go.transform.parent = tr;
 		go.renderer.material.color = Color.black;
 		
 		// Button3
 		tr = BTN_ANS3.transform.FindChild("ANCHOR_RainbowAA03").transform;
 		go = Instantiate(Resources.Load("Prefabs/Test/TEST_Color"), tr.position, tr.rotation) as GameObject;
-		ColorList2[2] = (TextMesh)go.GetComponent("TextMesh");
+		colorTextList[2] = (TextMesh)go.GetComponent("TextMesh");
 		go.transform.parent = tr;
 		go.renderer.material.color = Color.black;
 		
 		// Button4
 		tr = BTN_ANS4.transform.FindChild("ANCHOR_RainbowAA04").transform;
 		go = Instantiate(Resources.Load("Prefabs/Test/TEST_Color"), tr.position, tr.rotation) as GameObject;
-		ColorList2[3] = (TextMesh)go.GetComponent("TextMesh");
+		colorTextList[3] = (TextMesh)go.GetComponent("TextMesh");
 		go.transform.parent = tr;
 		go.renderer.material.color = Color.black;
 		
@@ -330,7 +330,7 @@ public class GameControl : MonoBehaviour
 		for (int i = 0;i < 4;i++)
 		{
 			textList[i].renderer.enabled = false;
-			ColorList2[i].renderer.enabled = false;
+			colorTextList[i].renderer.enabled = false;
 			toggleESPList[i].renderer.enabled = false;
 		}
 		
@@ -374,13 +374,13 @@ public class GameControl : MonoBehaviour
 			ANCHOR_QUE_COLOR.SetActiveRecursively(false);
 
 			ColorGame.Instance.SetupObject(Que_Qustion_Text, ANCHOR_QUE_COLOR, Que_Color_Text);
-			ColorGame.Instance.SetupAnswer(ColorList2);
+			ColorGame.Instance.SetupAnswer(colorTextList);
 		}
 		
 		if (ANCHOR_QUE_RAINBOW != null)
 		{
 			RainbowGame.Instance.SetupObject(Que_Qustion_Text, ANCHOR_QUE_RAINBOW, RAINBOW_PREFAB);
-			RainbowGame.Instance.SetupAnswer(ColorList2);
+			RainbowGame.Instance.SetupAnswer(colorTextList);
 		}
 
 		// ESP
@@ -406,7 +406,7 @@ public class GameControl : MonoBehaviour
 			}
 			
 			SpaceGame.Instance.SetupObject(Que_Qustion_Text, ANCHOR_QUE_SPACE, CUBE_DATA, CUBE_PREFAB, SPACE_DATA);
-			SpaceGame.Instance.SetupAnswer(ColorList2);
+			SpaceGame.Instance.SetupAnswer(colorTextList);
 		}
 		
 		if (ANCHOR_QUE_MEMORY != null)
@@ -666,8 +666,8 @@ public class GameControl : MonoBehaviour
 						// ends, unless a paid auto-answer is queued.
 						if(SurvivalTimer >= SURVIVIAL_TIME)
                         {
-                            int randomResult2 = UnityEngine.Random.Range(0, 4);
-                            if (!isSurvivalFinishChance && randomResult2 == 2)
+                            int randomResult = UnityEngine.Random.Range(0, 4);
+                            if (!isSurvivalFinishChance && randomResult == 2)
                             {
                                 isSurvivalFinishChance = true;
                                 PauseGame();
@@ -676,7 +676,7 @@ public class GameControl : MonoBehaviour
                                 isOneStepMessageFinished = false;
                                 LocalControl.Instance.cmbSetting.ShowOneStepDialog(true);
                             }
-                            else if (!isSurvivalFinishChance && randomResult2 == 1 && LocalControl.Instance.cmbSetting.ADD_TIME == 0)
+                            else if (!isSurvivalFinishChance && randomResult == 1 && LocalControl.Instance.cmbSetting.ADD_TIME == 0)
                             {
                                 isSurvivalFinishChance = true;
                                 PauseGame();
@@ -1401,7 +1401,7 @@ public class GameControl : MonoBehaviour
 		}
 	}
 	
-	void ReleaseSomething()
+	void ReleaseAllQuestion()
 	{
 		if (ANCHOR_QUE_ARITH != null)
 		{

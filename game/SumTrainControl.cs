@@ -346,9 +346,9 @@ public class SumTrainControl : MonoBehaviour
 		
 		// The result is 0 to 3, and cases 2 and 3 do nothing. So each offer below is considered on
 		// roughly one visit in four.
-		int iTest=Random.Range(0,4);
-		Debug.LogWarning("Random is "+iTest.ToString());
-		switch(iTest)
+		int iRandom=Random.Range(0,4);
+		Debug.LogWarning("Random is "+iRandom.ToString());
+		switch(iRandom)
 		{
 			case 0:
 				if(LocalControl.Instance.IsSurvivalLock())
